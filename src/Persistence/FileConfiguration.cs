@@ -1,7 +1,7 @@
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
-using key4.Core.Extensions.Persistence;
+using dalrimex.Core.Extensions.Persistence;
 
 using solneVik.Storage.Core.Domain.Files;
 
