@@ -1,4 +1,6 @@
+using MassTransit;
 using Microsoft.EntityFrameworkCore;
+using solneVik.Storage.Core;
 using solneVik.Storage.Core.Domain.Files;
 using solneVik.Storage.Core.Domain.Settings;
 using solneVik.Storage.Core.Persistence;
@@ -21,6 +23,9 @@ foreach (var file in db.Set<StoredFile>().Where(f => f.ClientId == clientId))
 {
     Console.WriteLine($"File {file.Id}: {file.Name}, {file.Size} bytes");
 }
+
+await StorageWorkflow.PublishStorageIsUp(TimeSpan.FromSeconds(10));
+Console.WriteLine("StorageIsUp reached the waiting workflow; bus stopped");
 
 public class StoredFile : IFile
 {
@@ -66,5 +71,33 @@ public class StorageContext : DbContext
         modelBuilder.HasPostgresExtension("uuid-ossp");
         modelBuilder.ApplyConfiguration(new StoredFileConfiguration());
         modelBuilder.ApplyConfiguration(new StorageSettingsConfiguration());
+    }
+}
+
+public static class StorageWorkflow
+{
+    /// <summary>
+    /// Publishes StorageIsUp on an in-memory bus, where a handler stands for the waiting workflow, and
+    /// returns once it has arrived; throws a TimeoutException when it has not within the time-out.
+    /// </summary>
+    public static async Task PublishStorageIsUp(TimeSpan timeout)
+    {
+        var arrived = new TaskCompletionSource();
+        var bus = Bus.Factory.CreateUsingInMemory(cfg => cfg.ReceiveEndpoint("storage-workflow",
+            e => e.Handler<StorageIsUp>(_ =>
+            {
+                arrived.TrySetResult();
+                return Task.CompletedTask;
+            })));
+        await bus.StartAsync();
+        try
+        {
+            await bus.Publish(new StorageIsUp());
+            await arrived.Task.WaitAsync(timeout);
+        }
+        finally
+        {
+            await bus.StopAsync();
+        }
     }
 }
