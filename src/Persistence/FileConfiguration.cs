@@ -3,13 +3,14 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 using dalrimex.Core.Extensions.Persistence;
 
+using solneVik.Storage.Core.Configuration;
 using solneVik.Storage.Core.Domain.Files;
 
 namespace solneVik.Storage.Core.Persistence;
 
 public abstract class FileConfiguration<TFile> : IEntityTypeConfiguration<TFile> where TFile : class, IFile {
     public virtual void Configure(EntityTypeBuilder<TFile> builder) {
-        builder.ToTable("File", "storage");
+        builder.ToTable(Table.Name, Table.Schema);
         ConfigureEntity(builder);
     }
 
@@ -52,7 +53,7 @@ public abstract class FileConfiguration<TFile> : IEntityTypeConfiguration<TFile>
     }
 
     internal struct Table {
-        public const string Schema = "storage";
+        public const string Schema = Constants.Postgres.Schema;
         public const string Name = "File";
     }
 }
