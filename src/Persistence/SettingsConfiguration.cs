@@ -28,7 +28,7 @@ public abstract class SettingsConfiguration<TSettings> : IEntityTypeConfiguratio
     {
         // ClientId is the only key, so each client has one settings row and a second row for it is
         // rejected.
-        builder.HasKey (t => (object)t.ClientId);
+        builder.HasKey (t => t.ClientId);
 
         builder
             .Property (t => t.ClientId)
